@@ -17,7 +17,7 @@ namespace DictationWinForms
         public const String REGISTRY_PATH = @"SOFTWARE\ixroLio\Dictation";
 
         // Dictionary of regexes for words that we want to not only capitalize, but replace
-        public static readonly Dictionary<Regex, string> genericMeds = new Dictionary<Regex, string>()
+        public static readonly Dictionary<Regex, string> replacementMeds = new Dictionary<Regex, string>()
         {
             { new Regex(@"\badvair\b",       RegexOptions.IgnoreCase), "Advair" },
             { new Regex(@"\bsymbicort\b",    RegexOptions.IgnoreCase), "Symbicort" },
@@ -104,7 +104,7 @@ namespace DictationWinForms
         public static async Task<string> getQueueNameFromAccountIdAsync(string acctId)
         {
             // We'll call this back end API endpoint
-            string verifyIdEndpoint = "https://app.voicenotes.example/api/verify-id";
+            string verifyIdEndpoint = Settings.Default.VerifyIdEndpoint;
 
             // Build the HTTP request and POST
             HttpClient client = new HttpClient();
@@ -126,7 +126,8 @@ namespace DictationWinForms
         // Ensure that generic names that we know get autocapitalized and replaced
         public static string capitalizeGenerics(string text)
         {
-            foreach (var key in genericMeds)
+            foreach (var meds in new[] { replacementMeds, genericMeds })
+            foreach (var key in meds)
             {
                 text = key.Key.Replace(text, key.Value);
             };
