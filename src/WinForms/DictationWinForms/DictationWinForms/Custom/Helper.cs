@@ -27,7 +27,7 @@ namespace DictationWinForms
             { new Regex(@"\bvovlease\b",     RegexOptions.IgnoreCase), "Violease" },
             { new Regex(@"\bviolence\b",     RegexOptions.IgnoreCase), "Violease" },
             { new Regex(@"\bviolence's\b",   RegexOptions.IgnoreCase), "Violease's" },
-            { new Regex(@"\bviolins\b",      RegexOptions.IgnoreCase), "Violence" },
+            { new Regex(@"\bviolins\b",      RegexOptions.IgnoreCase), "Violease" },
             { new Regex(@"\bvovlease\b",     RegexOptions.IgnoreCase), "Violease" },
             { new Regex(@"\bhollins\b",      RegexOptions.IgnoreCase), "Hollands" },
             { new Regex(@"\bdelikates\b",    RegexOptions.IgnoreCase), "Delicates" },
@@ -107,19 +107,23 @@ namespace DictationWinForms
             string verifyIdEndpoint = Settings.Default.VerifyIdEndpoint;
 
             // Build the HTTP request and POST
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
             StringContent data = new StringContent(JsonSerializer.Serialize(new
             {
                 dictatorEmail = acctId,
             }));
             data.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
-            HttpResponseMessage response = await client.PostAsync(verifyIdEndpoint, data);
+            using HttpResponseMessage response = await client.PostAsync(verifyIdEndpoint, data);
 
-            // Parse the response body and return the queue name
+            // Parse the response body and return the queue name, or null when the back end answers with an error or no body
             string respText = await response.Content.ReadAsStringAsync();
+            if (!response.IsSuccessStatusCode || string.IsNullOrEmpty(respText))
+            {
+                return null;
+            }
             VerifyIdResponse respObj = (VerifyIdResponse)JsonSerializer.Deserialize(respText, typeof(VerifyIdResponse));
-            return respObj.queue;
+            return respObj?.queue;
         }
 
 
