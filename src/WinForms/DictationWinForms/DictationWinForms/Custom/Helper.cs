@@ -46,9 +46,7 @@ namespace DictationWinForms
             get
             {
                 // find or create the subkey for the app
-                RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(REGISTRY_PATH);
-
-                return regKey;
+                return Registry.CurrentUser.CreateSubKey(REGISTRY_PATH);
             }
         }
 
@@ -64,9 +62,7 @@ namespace DictationWinForms
             // Extract phone numbers from email strings (for compatibility with prior versions)
             if (matchedPhone.Success) {
                 String extracted = matchedPhone.Groups[0].Value;
-                String cleanPhone = Regex.Replace(extracted, @"[^\d]", "");
-
-                return cleanPhone;
+                return Regex.Replace(extracted, @"[^\d]", "");
             }
 
             return null;
