@@ -74,10 +74,10 @@ namespace DictationWinForms
             string thePhone = extractPhoneNumber(emailPhone);
             if (!string.IsNullOrEmpty(thePhone))
             {
-                DictationWinForms.Properties.Settings.Default.AccountPhoneNumber = thePhone;
-                DictationWinForms.Properties.Settings.Default.Save();
+                Settings.Default.AccountPhoneNumber = thePhone;
+                Settings.Default.Save();
             }
-            return DictationWinForms.Properties.Settings.Default.AccountPhoneNumber;
+            return Settings.Default.AccountPhoneNumber;
         }
 
         // Returns TextTransferMethod enum value from user settings
@@ -118,7 +118,7 @@ namespace DictationWinForms
             {
                 return null;
             }
-            VerifyIdResponse respObj = (VerifyIdResponse)JsonSerializer.Deserialize(respText, typeof(VerifyIdResponse));
+            VerifyIdResponse respObj = JsonSerializer.Deserialize<VerifyIdResponse>(respText);
             return respObj?.queue;
         }
 
