@@ -127,10 +127,10 @@ namespace DictationWinForms
         public static string capitalizeGenerics(string text)
         {
             foreach (var meds in new[] { replacementMeds, genericMeds })
-            foreach (var key in meds)
+            foreach (var med in meds)
             {
-                text = key.Key.Replace(text, key.Value);
-            };
+                text = med.Key.Replace(text, med.Value);
+            }
 
             return text;
         }
